@@ -140,8 +140,9 @@ public class ConSelect : MonoBehaviour
     }
     public virtual void arrowActive()
     {
-        bt_next.SetActive(false);
-        bt_pre.SetActive(false);
+        // 40 stages at 20 buttons a page: Bt_next while a next page is left, Bt_pre past page 1.
+        bt_next.SetActive(page * 20 < 40);
+        bt_pre.SetActive(page > 1);
     }
     /// <summary>
     /// The choice is saved before the 0.3 s wait, so it is stored before "game" loads.
