@@ -56,6 +56,7 @@ public static class Game
             Input.keys.Add(KeyCode.Escape);
             Engine.Frame();
             Input.keys.Clear();
+            Engine.Frame();
         }
         else if (command == "wait" && words.Length == 2)
             Engine.Run(Seconds(words[1]));
@@ -88,6 +89,8 @@ public static class Game
     {
         string status = string.Format("level {0} | shown: {1} | selectStage {2}, clearStage {3}", Application.loadedLevelName,
             string.Join(" ", buttons.Where(b => b.activeInHierarchy).Select(b => b.name)), PlayerPrefs.GetInt("selectStage", 1), PlayerPrefs.GetInt("clearStage", 0));
+        if (Application.loadedLevelName == "title")
+            status += string.Format(CultureInfo.InvariantCulture, " | walker x {0:F1}", GameObject.Find("figure").transform.position.x);
         if (Application.loadedLevelName == "game")
             status += string.Format(CultureInfo.InvariantCulture, " | speed {0:F1}, rotSpeed {1}, stops {2}", rotPoint.speed, control.rotSpeed, GameObject.FindGameObjectsWithTag("Finish").Length);
         return status;
