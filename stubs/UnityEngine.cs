@@ -568,7 +568,7 @@ namespace UnityEngine
             return true;
         }
 
-        internal static IEnumerable<Collider> Colliders()
+        internal static Collider[] Colliders()
         {
             return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToArray();
         }
@@ -594,7 +594,7 @@ namespace UnityEngine
                     routines.Remove(routine);
 
             // Every overlap that begins in this frame is found before any is sent.
-            Collider[] colliders = Colliders().ToArray();
+            Collider[] colliders = Colliders();
             HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
             List<Tuple<Collider, Collider>> begun = new List<Tuple<Collider, Collider>>();
             for (int i = 0; i < colliders.Length; i++)
