@@ -136,8 +136,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             GameObject asset = (Engine.assets == null ? null : Engine.assets(path)) ?? new GameObject(path);
-            foreach (GameObject g in asset.Tree())
-                GameObject.all.Remove(g);
+            asset.Kill();
             return asset;
         }
     }
@@ -199,7 +198,9 @@ namespace UnityEngine
             Component component = (Component)Activator.CreateInstance(componentType);
             component.gameObject = this;
             components.Add(component);
-            Send("Awake", component);
+            MonoBehaviour behaviour = component as MonoBehaviour;
+            if (behaviour != null)
+                behaviour.Send("Awake", new object[0]);
             return component;
         }
 
@@ -242,10 +243,10 @@ namespace UnityEngine
             return copy;
         }
 
-        // Sends a message to the behaviours on this object, or to one of them.
-        internal void Send(string message, Component only, params object[] args)
+        // Sends a message to the behaviours on this object.
+        internal void Send(string message, params object[] args)
         {
-            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().Where(b => only == null || b == only).ToArray())
+            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
                 behaviour.Send(message, args);
         }
 
@@ -568,15 +569,14 @@ namespace UnityEngine
             return true;
         }
 
-        internal static Collider[] Colliders()
+        // The components of that kind on active objects.
+        static IEnumerable<T> Active<T>()
         {
-            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToArray();
+            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>();
         }
 
-        static MonoBehaviour[] Behaviours()
-        {
-            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray();
-        }
+        internal static Collider[] Colliders() { return Active<Collider>().Where(c => c.enabled).ToArray(); }
+        static MonoBehaviour[] Behaviours() { return Active<MonoBehaviour>().ToArray(); }
 
         public static void Frame()
         {
@@ -611,8 +611,8 @@ namespace UnityEngine
             touching = now;
             foreach (Tuple<Collider, Collider> pair in begun)
             {
-                pair.Item1.gameObject.Send("OnTriggerEnter", null, pair.Item2);
-                pair.Item2.gameObject.Send("OnTriggerEnter", null, pair.Item1);
+                pair.Item1.gameObject.Send("OnTriggerEnter", pair.Item2);
+                pair.Item2.gameObject.Send("OnTriggerEnter", pair.Item1);
             }
 
             foreach (KeyValuePair<GameObject, double> destroy in destroys.ToArray())
