@@ -17,7 +17,7 @@ public class GameFeatObj : MonoBehaviour {
 	private AndroidJavaObject activity;
 	private bool IconAdFlg;
 
-	public GameFeatObj()
+	public virtual void Awake ()
     {
 		// Android上での、バナー位置決定
 		yoko = Screen.width/5;

@@ -86,10 +86,19 @@ namespace UnityEngine
         public static float deltaTime { get { return 0.02f; } }
     }
 
+    // As in Unity, a component's constructor may not ask for the screen's size.
     public static class Screen
     {
-        public static int width { get { return 960; } }
-        public static int height { get { return 540; } }
+        internal static bool constructing;
+        public static int width { get { return Size(960); } }
+        public static int height { get { return Size(540); } }
+
+        static int Size(int size)
+        {
+            if (constructing)
+                throw new InvalidOperationException("Screen is not allowed to be called from a MonoBehaviour constructor");
+            return size;
+        }
     }
 
     public struct Touch
@@ -195,7 +204,10 @@ namespace UnityEngine
         // Awake runs at once, as the scenes are built with their objects active.
         public Component AddComponent(Type componentType)
         {
-            Component component = (Component)Activator.CreateInstance(componentType);
+            Screen.constructing = true;
+            Component component;
+            try { component = (Component)Activator.CreateInstance(componentType); }
+            finally { Screen.constructing = false; }
             component.gameObject = this;
             components.Add(component);
             MonoBehaviour behaviour = component as MonoBehaviour;
