@@ -44,19 +44,19 @@ public class ConSelect : MonoBehaviour
     {
         init();
         settingSelect();
-        yield return new WaitForSeconds((float)(0.3));
+        yield return new WaitForSeconds(0.3f);
         updateOnFlg = true;
         while (loopFlg)
         {
             touchSetting();
             rayHit();
-            yield return new WaitForSeconds((float)(0.03));
+            yield return new WaitForSeconds(0.03f);
         }
     }
     public virtual void Update()
     {
         // The back key returns to the title only on Android and only while this scene is "select".
-        if ((((updateOnFlg && (Application.loadedLevelName == "select")) && (Application.platform == RuntimePlatform.Android)) && Input.GetKey(KeyCode.Escape)))
+        if (updateOnFlg && Application.loadedLevelName == "select" && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
         {
             Application.LoadLevel("title");
         }
@@ -64,17 +64,17 @@ public class ConSelect : MonoBehaviour
     public virtual void init()
     {
         // Every poll that isn't the first frame of a touch casts through this fixed screen point.
-        touchPos = new Vector3((float)999, (float)999, (float)999);
+        touchPos = new Vector3(999, 999, 999);
         bt_next = GameObject.Find("Bt_next");
         bt_pre = GameObject.Find("Bt_pre");
     }
     public virtual void touchSetting()
     {
-        if((Input.touchCount == 0))
+        if(Input.touchCount == 0)
         {
             oneTopFlg = false;
         }
-        if ((((Input.touchCount >= 1)) && !oneTopFlg))
+        if (Input.touchCount >= 1 && !oneTopFlg)
         {
             // On Android, Unity feeds the first touch into Input.mousePosition.
             ray = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -94,7 +94,7 @@ public class ConSelect : MonoBehaviour
         if (Physics.Raycast(ray, out hit, float.PositiveInfinity, mask))
         {
             audio.Play();
-            if ((hit.transform.gameObject.name == "Bt_next"))
+            if (hit.transform.gameObject.name == "Bt_next")
             {
                 page++;
                 changeStageText(true);
@@ -102,7 +102,7 @@ public class ConSelect : MonoBehaviour
             }
             else
             {
-                if ((hit.transform.gameObject.name == "Bt_pre"))
+                if (hit.transform.gameObject.name == "Bt_pre")
                 {
                     page--;
                     changeStageText(false);
@@ -110,7 +110,7 @@ public class ConSelect : MonoBehaviour
                 }
                 else
                 {
-                    if ((hit.transform.gameObject.name == "Bt_return"))
+                    if (hit.transform.gameObject.name == "Bt_return")
                     {
                         Application.LoadLevel("title");
                     }
@@ -134,7 +134,7 @@ public class ConSelect : MonoBehaviour
     {
         // One past the highest cleared stage is unlocked. With no save this gives 0 + 1, so only
         // stage 1 shows.
-        clearStage = (PlayerPrefs.GetInt("clearStage", 0) + 1);
+        clearStage = PlayerPrefs.GetInt("clearStage", 0) + 1;
         arrowActive();
         invisibleStage();
     }
@@ -150,7 +150,7 @@ public class ConSelect : MonoBehaviour
     public virtual System.Collections.IEnumerator changeScene(string m_name)
     {
         PlayerPrefs.SetInt("selectStage", UnityBuiltins.parseInt(m_name));
-        yield return new WaitForSeconds((float)(0.3));
+        yield return new WaitForSeconds(0.3f);
         Application.LoadLevel("game");
     }
     public virtual void invisibleStage()

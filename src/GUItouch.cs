@@ -22,19 +22,19 @@ public class GUItouch : MonoBehaviour
     public virtual System.Collections.IEnumerator Start()
     {
         init();
-        yield return new WaitForSeconds((float)(0.5));//なんとなく時間を短縮してる
+        yield return new WaitForSeconds(0.5f);//なんとなく時間を短縮してる
         updateOnFlg = true;
         while (loopFlg)
         {
             touchSetting();
             StartCoroutine(rayHit());
-            yield return new WaitForSeconds((float)(0.03));
+            yield return new WaitForSeconds(0.03f);
         }
     }
     public virtual void Update()
     {
         // The back key is honoured only on Android and only after the start-up delay.
-        if ((((updateOnFlg && (Application.platform == RuntimePlatform.Android)) && Input.GetKey(KeyCode.Escape))))
+        if (updateOnFlg && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
         {
             Aid.aidExitbyBackButton();
         }
@@ -42,15 +42,15 @@ public class GUItouch : MonoBehaviour
     public virtual void init()
     {
         // Every poll that isn't the first frame of a touch casts through this fixed screen point.
-        touchPos = new Vector3((float)999, (float)999, (float)999);
+        touchPos = new Vector3(999, 999, 999);
     }
     public virtual void touchSetting()
     {
-        if((Input.touchCount == 0))
+        if(Input.touchCount == 0)
         {
             oneTopFlg = false;
         }
-        if ((((Input.touchCount >= 1)) && !oneTopFlg))
+        if (Input.touchCount >= 1 && !oneTopFlg)
         {
             ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             oneTopFlg = true;
@@ -63,35 +63,35 @@ public class GUItouch : MonoBehaviour
     public virtual System.Collections.IEnumerator rayHit()
     {
         // This range is 20 units and covers all layers.
-        if (Physics.Raycast(ray, out hit, ((float)(20))))
+        if (Physics.Raycast(ray, out hit, 20))
         {
-            if ((hit.transform.gameObject.name == "Start"))
+            if (hit.transform.gameObject.name == "Start")
             {
                 audio.Play();
                 // Clearing loopFlg stops polling, so no second press can start another load during
                 // the wait.
                 loopFlg = false;
                 //なんとなくタイム短縮しとる
-                yield return new WaitForSeconds((float)(0.5));
+                yield return new WaitForSeconds(0.5f);
                 Application.LoadLevel("select");
             }
             else
             {
                 //チュートリアルを押したときに通れ
-                if ((hit.transform.gameObject.name == "Tutrial"))
+                if (hit.transform.gameObject.name == "Tutrial")
                 {
                     audio.Play();
                     loopFlg = false;
                     PlayerPrefs.SetInt("selectStage", 0);//ステージ切り替わりの処理
                     //なんとなくタイム短縮しとる
-                    yield return new WaitForSeconds((float)(0.5));
+                    yield return new WaitForSeconds(0.5f);
                     Application.LoadLevel("game");
                 }
                 else
                 {
                     // This does not clear loopFlg, so the menu keeps taking touches after the wall
                     // opens.
-                    if ((hit.transform.gameObject.name == "Other"))
+                    if (hit.transform.gameObject.name == "Other")
                     {
                         gfThread();
                         gamefeatShow();

@@ -26,40 +26,40 @@ public class RotPoint : MonoBehaviour
     {
         // A ray that misses keeps its previous point, which starts at the origin, so a gap pulls
         // the average toward old or zero values.
-        if (Physics.Raycast(thisTrs.position, thisTrs.up, out hit, ((float)(50)), layerMask))
+        if (Physics.Raycast(thisTrs.position, thisTrs.up, out hit, 50, layerMask))
         {
             pointUpr = hit.point;
         }
-        if (Physics.Raycast(thisTrs.position, (-thisTrs.up), out hit, ((float)(50)), layerMask))
+        if (Physics.Raycast(thisTrs.position, -thisTrs.up, out hit, 50, layerMask))
         {
             pointLwr = hit.point;
         }
-        if (Physics.Raycast(thisTrs.position, thisTrs.right, out hit, ((float)(50)), layerMask))
+        if (Physics.Raycast(thisTrs.position, thisTrs.right, out hit, 50, layerMask))
         {
             pointR = hit.point;
         }
-        if (Physics.Raycast(thisTrs.position, (-thisTrs.right), out hit, ((float)(50)), layerMask))
+        if (Physics.Raycast(thisTrs.position, -thisTrs.right, out hit, 50, layerMask))
         {
             pointL = hit.point;
         }
         // All three axes become the mean of the four hit points. For example, left x -2, right x 4
         // and up and down x 1 give (1 + 1 + 4 - 2) / 4 = 1.
-        float avarageX = (((((pointUpr.x + pointLwr.x) + pointR.x)) + pointL.x)) / 4;
+        float avarageX = (pointUpr.x + pointLwr.x + pointR.x + pointL.x) / 4;
         Vector3 posX = thisTrs.position;
         posX.x = avarageX;
         thisTrs.position = posX;
-        float avarageY = (((((pointUpr.y + pointLwr.y) + pointR.y)) + pointL.y)) / 4;
+        float avarageY = (pointUpr.y + pointLwr.y + pointR.y + pointL.y) / 4;
         Vector3 posY = thisTrs.position;
         posY.y = avarageY;
         thisTrs.position = posY;
-        float avarageZ = (((((pointUpr.z + pointLwr.z) + pointR.z)) + pointL.z)) / 4;
+        float avarageZ = (pointUpr.z + pointLwr.z + pointR.z + pointL.z) / 4;
         Vector3 posZ = thisTrs.position;
         posZ.z = avarageZ;
         thisTrs.position = posZ;
         // Forward motion is added after centring, at speed units per second along world z.
         if (moveOn)
         {
-            float newZ = (transform.position.z + (speed * Time.deltaTime));
+            float newZ = transform.position.z + speed * Time.deltaTime;
             Vector3 movePos = transform.position;
             movePos.z = newZ;
             transform.position = movePos;
