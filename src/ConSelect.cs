@@ -1,9 +1,7 @@
 using System;
-using Boo.Lang.Runtime;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityScript.Lang;
 [System.SerializableAttribute]
 public class ConSelect : MonoBehaviour
 {
@@ -16,7 +14,7 @@ public class ConSelect : MonoBehaviour
     private Vector3 touchPos;
     private GameObject bt_next;
     private GameObject bt_pre;
-    private object stage;
+    private GameObject[] stage;
     private bool loopFlg;
     /// <summary>
     /// This is a byte, so decrementing below 0 wraps to 255.
@@ -31,8 +29,7 @@ public class ConSelect : MonoBehaviour
     }
     public virtual void Awake()
     {
-        // This holds the GameObject[] of every tagged stage button. It is filled in Awake so
-        // Start's methods can use it.
+        // This holds every tagged stage button. It is filled in Awake so Start's methods can use it.
         stage = GameObject.FindGameObjectsWithTag("stage");
         setStageText();
     }
@@ -87,11 +84,9 @@ public class ConSelect : MonoBehaviour
     }
     public virtual void rayHit()
     {
-        int mask;
         // 1024 is 1 << 10, so the ray only hits objects on layer 10.
         int layerMask = 1024;
-        mask = layerMask;
-        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, mask))
+        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, layerMask))
         {
             audio.Play();
             if (hit.transform.gameObject.name == "Bt_next")
@@ -149,32 +144,23 @@ public class ConSelect : MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator changeScene(string m_name)
     {
-        PlayerPrefs.SetInt("selectStage", UnityBuiltins.parseInt(m_name));
+        PlayerPrefs.SetInt("selectStage", int.Parse(m_name));
         yield return new WaitForSeconds(0.3f);
         Application.LoadLevel("game");
     }
     public virtual void invisibleStage()
     {
-        GameObject m_stg;
-        System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(stage);
-        while (enumerator.MoveNext())
+        foreach (GameObject m_stg in stage)
         {
-            object coerced0 = enumerator.Current;
-            if (!(coerced0 is GameObject))            {
-                coerced0 = RuntimeServices.Coerce(coerced0, typeof(GameObject));
-            }
-            m_stg = (GameObject)coerced0;
             // A button shows only if its number is no higher than clearStage. With clearStage 4,
             // stages 1–4 show and 5 and up are hidden.
-            if ((clearStage < UnityBuiltins.parseInt(m_stg.gameObject.name)))
+            if (clearStage < int.Parse(m_stg.name))
             {
                 m_stg.SetActive(false);
-                UnityRuntimeServices.Update(enumerator, m_stg);
             }
             else
             {
                 m_stg.SetActive(true);
-                UnityRuntimeServices.Update(enumerator, m_stg);
             }
         }
     }
@@ -185,34 +171,21 @@ public class ConSelect : MonoBehaviour
     public virtual void changeStageText(bool m_up)
     {
         TextMesh txtm;
-        GameObject m_stg;
-        System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(stage);
-        while (enumerator.MoveNext())
+        foreach (GameObject m_stg in stage)
         {
-            object coerced0 = enumerator.Current;
-            if (!(coerced0 is GameObject))            {
-                coerced0 = RuntimeServices.Coerce(coerced0, typeof(GameObject));
-            }
-            m_stg = (GameObject)coerced0;
             if (m_up)
             {
-                m_stg.gameObject.name = RuntimeServices.op_Addition(((UnityBuiltins.parseInt(m_stg.gameObject.name) + 20)), string.Empty);
-                UnityRuntimeServices.Update(enumerator, m_stg);
+                m_stg.name = (int.Parse(m_stg.name) + 20).ToString();
                 // The visible label is the TextMesh on the button's first child, so it is
                 // rewritten from the new name.
-                txtm = (TextMesh)m_stg.gameObject.transform.GetChild(0).GetComponent(typeof(TextMesh));
-                UnityRuntimeServices.Update(enumerator, m_stg);
-                txtm.text = m_stg.gameObject.name;
-                UnityRuntimeServices.Update(enumerator, m_stg);
+                txtm = (TextMesh)m_stg.transform.GetChild(0).GetComponent(typeof(TextMesh));
+                txtm.text = m_stg.name;
             }
             else
             {
-                m_stg.gameObject.name = RuntimeServices.op_Addition(((UnityBuiltins.parseInt(m_stg.gameObject.name) - 20)), string.Empty);
-                UnityRuntimeServices.Update(enumerator, m_stg);
-                txtm = (TextMesh)m_stg.gameObject.transform.GetChild(0).GetComponent(typeof(TextMesh));
-                UnityRuntimeServices.Update(enumerator, m_stg);
-                txtm.text = m_stg.gameObject.name;
-                UnityRuntimeServices.Update(enumerator, m_stg);
+                m_stg.name = (int.Parse(m_stg.name) - 20).ToString();
+                txtm = (TextMesh)m_stg.transform.GetChild(0).GetComponent(typeof(TextMesh));
+                txtm.text = m_stg.name;
             }
         }
         // The unlock check reruns because the numbers just changed.
@@ -220,18 +193,10 @@ public class ConSelect : MonoBehaviour
     }
     public virtual void setStageText()
     {
-        GameObject m_stg;
-        System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(stage);
-        while (enumerator.MoveNext())
+        foreach (GameObject m_stg in stage)
         {
-            object coerced0 = enumerator.Current;
-            if (!(coerced0 is GameObject))            {
-                coerced0 = RuntimeServices.Coerce(coerced0, typeof(GameObject));
-            }
-            m_stg = (GameObject)coerced0;
             // This runs in Awake, so every label has changeText before Start runs.
             m_stg.transform.GetChild(0).gameObject.AddComponent(typeof(changeText));
-            UnityRuntimeServices.Update(enumerator, m_stg);
         }
     }
     
