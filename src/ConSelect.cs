@@ -29,7 +29,7 @@ public class ConSelect : MonoBehaviour
     }
     public virtual void Awake()
     {
-        // This holds every tagged stage button. It is filled in Awake so Start's methods can use it.
+        // Every tagged stage button, filled in Awake so that Start's methods can use it.
         stage = GameObject.FindGameObjectsWithTag("stage");
         setStageText();
     }
