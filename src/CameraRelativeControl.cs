@@ -12,7 +12,7 @@ public class CameraRelativeControl : MonoBehaviour
     GameObject bt_other;
     GameObject bt_next;
     GameObject bt_retry;
-    GameObject bt_return;
+    GameObject bt_select;
     GameObject goal;
     Camera GUIcamera;
 
@@ -43,7 +43,7 @@ public class CameraRelativeControl : MonoBehaviour
 
     public int rotSpeed = 90;
 
-    System.Object pipeObjs;
+    GameObject[] pipeObjs;
 
     public AnimationClip anime_change;
     public AnimationClip anime_start;
@@ -62,7 +62,7 @@ public class CameraRelativeControl : MonoBehaviour
         bt_other = GameObject.Find("Bt_other");
         bt_retry = GameObject.Find("Bt_retry");
         bt_next = GameObject.Find("Bt_next");
-        bt_return = GameObject.Find("Bt_select");
+        bt_select = GameObject.Find("Bt_select");
         goal = GameObject.Find("goal");
         stopObj = GameObject.FindGameObjectsWithTag("Finish");
 
@@ -195,10 +195,10 @@ public class CameraRelativeControl : MonoBehaviour
         }
     }
 
-    public virtual void btVisible(bool m_oth, bool m_ret, bool m_nex, bool m_try)
+    public virtual void btVisible(bool m_oth, bool m_sel, bool m_nex, bool m_try)
     {
         bt_other.SetActive(m_oth);
-        bt_return.SetActive(m_ret);
+        bt_select.SetActive(m_sel);
         bt_next.SetActive(m_nex);
         bt_retry.SetActive(m_try);
     }
@@ -207,12 +207,9 @@ public class CameraRelativeControl : MonoBehaviour
     {
         pipeObjs = GameObject.FindGameObjectsWithTag("pipe");
 
-        GameObject tmpPipe;
-        // pipeObjs holds the array as an object, hence the cast. The clips are registered under
-        // the names that countDown and endAnime later cross-fade to.
-        foreach (GameObject iPipeObjs in (IEnumerable)pipeObjs)//初期アニメーション設定
+        // The clips are registered under the names that countDown and endAnime later cross-fade to.
+        foreach (GameObject tmpPipe in pipeObjs)//初期アニメーション設定
         {
-            tmpPipe = iPipeObjs;
             tmpPipe.AddComponent(typeof(Animation));
             tmpPipe.animation.AddClip(anime_start, "start");
             tmpPipe.animation.AddClip(anime_change, "change");
@@ -224,9 +221,8 @@ public class CameraRelativeControl : MonoBehaviour
         yield return new WaitForSeconds(1);
         audio.PlayOneShot(se_kidou,.6f);
 
-        foreach (GameObject iPipeObjs in (IEnumerable)pipeObjs)
+        foreach (GameObject tmpPipe in pipeObjs)
         {
-            tmpPipe = iPipeObjs;
             tmpPipe.animation.CrossFade("start");
         }
         yield return new WaitForSeconds(3);
@@ -236,9 +232,8 @@ public class CameraRelativeControl : MonoBehaviour
         bgm.audio.Play();
         yield return new WaitForSeconds(3);
 
-        foreach (GameObject iPipeObjs in (IEnumerable)pipeObjs)
+        foreach (GameObject tmpPipe in pipeObjs)
         {
-            tmpPipe = iPipeObjs;
             tmpPipe.animation["change"].speed = 0.3f;
             tmpPipe.animation.CrossFade("change");
         }
@@ -313,8 +308,8 @@ public class CameraRelativeControl : MonoBehaviour
     public virtual void gamefeatShow()
     {
         var appController = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
-        var _activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        var activity = _activity.GetStatic<AndroidJavaObject>("currentActivity");
+        var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        var activity = player.GetStatic<AndroidJavaObject>("currentActivity");
         appController.Call("show", activity);
     }
 
@@ -474,10 +469,8 @@ public class CameraRelativeControl : MonoBehaviour
 
     public virtual void endAnime()
     {
-        GameObject tmpPipe;
-        foreach (GameObject iPipeObjs in (IEnumerable)pipeObjs)
+        foreach (GameObject tmpPipe in pipeObjs)
         {
-            tmpPipe = iPipeObjs;
             tmpPipe.animation.CrossFade("end",1);
         }
     }
